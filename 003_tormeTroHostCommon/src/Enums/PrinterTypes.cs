@@ -16,5 +16,8 @@ public enum PrinterTypes
 
     /// <summary>An installed network printer</summary>
     [Description("Rede")]
-    Network = 4
+    Network = 4,
+
+    /// <summary>A roaming printer, reached through its own network address</summary>
+    Roaming = 8
 }

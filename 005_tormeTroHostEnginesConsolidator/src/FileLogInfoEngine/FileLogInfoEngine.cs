@@ -1,4 +1,5 @@
 using System.Text;
+using tormeTro.Host.Accessors.Contracts.DataContracts;
 using tormeTro.Host.Common.Enums;
 using tormeTro.Host.Common.Factory.Base;
 using tormeTro.Host.Engines.Contracts.ServiceContracts.FileLogInfoEngines;
@@ -7,6 +8,8 @@ namespace tormeTro.Host.Engines.Consolidator.FileLogInfoEngine;
 
 public class FileLogInfoEngine : EngineBase, IFileLogInfoEngine
 {
+    public FileLogInfo Parse(string fileName) => new FileLogInfoParser().Parse(fileName);
+
     public string GenerateV9(
         string ipAddress,
         DateTime dateTimeFile,

@@ -33,8 +33,8 @@ public class FileLogInfoParser : IFileLogInfoParser
         }
         else
         {
-            compression = CompressionMethod.Deflate;
-            cryptography = CryptographyMethod.AES;
+            compression = CompressionMethod.CmpXceedCompressionFormats;
+            cryptography = CryptographyMethod.CrtRijndaelManaged;
         }
 
         var dateTime = ParseDateTime(parts[index++]);
@@ -78,8 +78,8 @@ public class FileLogInfoParser : IFileLogInfoParser
 
     private static (CompressionMethod compression, CryptographyMethod cryptography) GetAttributes(string attributes)
     {
-        var compression = CompressionMethod.None;
-        var cryptography = CryptographyMethod.None;
+        var compression = CompressionMethod.CmpNone;
+        var cryptography = CryptographyMethod.CrtNone;
 
         if (string.IsNullOrEmpty(attributes) || attributes.Length < 2)
         {

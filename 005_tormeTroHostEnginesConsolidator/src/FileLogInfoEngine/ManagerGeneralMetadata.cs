@@ -31,7 +31,7 @@ public sealed class ManagerGeneralMetadata :IManagerGeneralMetadata
         CompressionMethod comp,
         CryptographyMethod crypto)
     {
-        if (comp == CompressionMethod.NSL4)
+        if (comp == CompressionMethod.CmpStatusLogs4)
         {
             throw new NotSupportedException("CmpStatusLogs4 (NSL4) não suportado sem Xceed");
         }
@@ -46,15 +46,15 @@ public sealed class ManagerGeneralMetadata :IManagerGeneralMetadata
 
         switch (crypto)
         {
-            case CryptographyMethod.None:
+            case CryptographyMethod.CrtNone:
                 decryptedMem = _iso.GetString(sourceBytes);
                 break;
 
-            case CryptographyMethod.AES:
+            case CryptographyMethod.CrtRijndaelManaged:
                 decryptedMem = DecryptAesToString(sourceBytes);
                 break;
 
-            case CryptographyMethod.TripleDES:
+            case CryptographyMethod.CrtTripleDES:
                 decryptedMem = DecryptTripleDesToString(sourceBytes);
                 break;
 
@@ -67,15 +67,15 @@ public sealed class ManagerGeneralMetadata :IManagerGeneralMetadata
 
         switch (comp)
         {
-            case CompressionMethod.None:
+            case CompressionMethod.CmpNone:
                 txt = decryptedMem;
                 break;
 
-            case CompressionMethod.Deflate:
+            case CompressionMethod.CmpXceedCompressionFormats:
                 txt = DecompressDeflateFromString(decryptedMem);
                 break;
 
-            case CompressionMethod.GZip:
+            case CompressionMethod.CmpGZipStream:
                 txt = DecompressGzipFromString(decryptedMem);
                 break;
 
@@ -94,7 +94,7 @@ public sealed class ManagerGeneralMetadata :IManagerGeneralMetadata
     {
         if (xml == null) throw new ArgumentNullException(nameof(xml));
 
-        if (comp == CompressionMethod.NSL4)
+        if (comp == CompressionMethod.CmpStatusLogs4)
         {
             throw new NotSupportedException("CmpStatusLogs4 (NSL4) não suportado sem Xceed. Envie um exemplo real para validarmos um substituto (Deflate/GZip/etc).");
         }
@@ -103,15 +103,15 @@ public sealed class ManagerGeneralMetadata :IManagerGeneralMetadata
         string mem1;
         switch (comp)
         {
-            case CompressionMethod.None:
+            case CompressionMethod.CmpNone:
                 mem1 = xml;
                 break;
 
-            case CompressionMethod.Deflate:
+            case CompressionMethod.CmpXceedCompressionFormats:
                 mem1 = CompressDeflateToString(xml);
                 break;
 
-            case CompressionMethod.GZip:
+            case CompressionMethod.CmpGZipStream:
                 mem1 = CompressGzipToString(xml);
                 break;
 
@@ -123,15 +123,15 @@ public sealed class ManagerGeneralMetadata :IManagerGeneralMetadata
         string mem2;
         switch (crypto)
         {
-            case CryptographyMethod.None:
+            case CryptographyMethod.CrtNone:
                 mem2 = mem1;
                 break;
 
-            case CryptographyMethod.AES:
+            case CryptographyMethod.CrtRijndaelManaged:
                 mem2 = EncryptAesToString(mem1);
                 break;
 
-            case CryptographyMethod.TripleDES:
+            case CryptographyMethod.CrtTripleDES:
                 mem2 = EncryptTripleDesToString(mem1);
                 break;
 

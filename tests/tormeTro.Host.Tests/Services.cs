@@ -1,0 +1,18 @@
+using Microsoft.Extensions.DependencyInjection;
+using tormeTro.Host.Common.Factory;
+using tormeTro.Host.Common.Infrastructure;
+
+namespace tormeTro.Host.Tests;
+
+/// <summary>
+/// Wires the components as the program does: AddServiceComponents, then ServiceFactory from a scope.
+/// </summary>
+internal static class Services
+{
+    public static ServiceFactory Factory()
+        => new ServiceCollection().AddServiceComponents().BuildServiceProvider()
+            .CreateScope().ServiceProvider.GetRequiredService<ServiceFactory>();
+
+    public static string TempFolder()
+        => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tormeTro-tests", Guid.NewGuid().ToString("N"))).FullName;
+}
