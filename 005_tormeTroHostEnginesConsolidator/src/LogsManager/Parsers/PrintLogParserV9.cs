@@ -35,7 +35,8 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
             "Users",
             "SuppliesUsed",
             "ColorLevels",
-            "Printer"
+            "Printer",
+            "User"
         };
 
         private readonly IDataExMapper _dataExMapper;
@@ -342,7 +343,9 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                             break;
 
                         case "DataEx":
-                            ReadDataEx(xr, printJob.DataEx);
+                            var dataEx = new List<DataExField>();
+                            ReadDataEx(xr, dataEx);
+                            dataEx.ForEach(field => _dataExMapper.Map(printJob, field));
                             break;
 
                         case "SuppliesUsed":
@@ -617,7 +620,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                     // children.
                     if (log.Printers.Any(p => p.Id == printer.Id))
                     {
-                        xr.Skip();
+                        xr.ReadSubtree().Dispose();
                         continue;
                     }
                     ReadPrinterBody(xr, printer, log.Computer.ComputerName);
@@ -853,7 +856,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                     // This depends on IsEmbedded having already been read in document order.
                     if (log.IsEmbedded)
                     {
-                        xr.Skip();
+                        xr.ReadSubtree().Dispose();
                         continue;
                     }
 
