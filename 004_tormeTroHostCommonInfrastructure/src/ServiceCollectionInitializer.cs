@@ -8,8 +8,14 @@ using tormeTro.Host.Engines.Consolidator.LogsManager.Mappers;
 using tormeTro.Host.Engines.Consolidator.LogsManager.Parsers;
 using tormeTro.Host.Engines.Consolidator.LogsManager.Serializers;
 using tormeTro.Host.Engines.Consolidator.LogsManager.Validation;
+using tormeTro.Host.Engines.Files.Actions;
+using tormeTro.Host.Engines.Files.Converter;
 using tormeTro.Host.Engines.Contracts.ServiceContracts.FileLogInfoEngines;
+using tormeTro.Host.Engines.Contracts.ServiceContracts.FilesReceived;
 using tormeTro.Host.Engines.Contracts.ServiceContracts.LogsManager;
+using tormeTro.Host.FilesManager.LogTransformManager;
+using tormeTro.Host.FilesManager.NplManager;
+using tormeTro.Host.FilesManager.NslManager;
 using tormeTro.Host.Managers.Contracts.ServiceContracts;
 using tormeTro.Host.Managers.FileLogInfoManager;
 using tormeTro.Host.Managers.LogsManager;
@@ -54,12 +60,19 @@ public static class ServiceCollectionInitializer
         services.AddScoped<IHostRegistryManager, HostRegistryManager>();
         services.AddSingleton<IDataExMapper, DataExMapper>();
         services.AddSingleton<IMacAddressValidator, MacAddressValidator>();
+        services.AddSingleton<IPrintLogValidator, PrintLogValidatorV9>();
+        services.AddSingleton<INplClassNameExtractor, NplClassNameExtractor>();
+        services.AddSingleton<INplFileCleaner, NplFileCleaner>();
+        services.AddSingleton<IFilesConverter, FilesConverter>();
         // Transient: every resolution gets a new parser, decoder and serializer, so none of them
         // share state between consumers.
         services.AddTransient<IPrintLogParser, PrintLogParserV9>();
         services.AddTransient<IPrintLogDecoder, PrintLogDecoder>();
         services.AddTransient<IPrintLogSerializer, PrintLogSerializerV9>();
         services.AddScoped<IPrintLogsManager, PrintLogManager>();
+        services.AddScoped<IFileTransformManager, FileTransformManager>();
+        services.AddScoped<INplManager, NplManager>();
+        services.AddScoped<INslManager, NslManager>();
 
         // Returning the collection allows further registration calls to be chained.
         return services;

@@ -87,4 +87,16 @@ public class PrintLogTests
 
         Assert.Equal(xml, decoded);
     }
+
+    [Fact]
+    public void ValidatorRefusesOtherVersionsAndFillsCreatedDate()
+    {
+        var validator = Services.Factory().For<IPrintLogValidator>();
+        var document = new PrintLogDocument();
+
+        validator.Validate(document);
+
+        Assert.NotEqual(DateTime.MinValue, document.CreatedDate);
+        Assert.Throws<InvalidDataException>(() => validator.Validate(new PrintLogDocument { Version = 8 }));
+    }
 }

@@ -1,5 +1,4 @@
 using tormeTro.Host.Accessors.Contracts.ServiceContracts;
-using tormeTro.Host.Accessors.RegistryAccess;
 using tormeTro.Host.FilesManager.LogTransformManager;
 using tormeTro.Host.Managers.Contracts.ServiceContracts;
 
@@ -25,8 +24,9 @@ public class RegistryTests
     public void TransformSettingsAreReadAndWritten()
     {
         using var registry = new TempRegistry();
-        var accessor = new HostRegistryAccessor();
-        var manager = new FileTransformManager(accessor, null!, null!, null!);
+        var factory = Services.Factory();
+        var accessor = factory.For<IHostRegistryAccessor>();
+        var manager = (FileTransformManager)factory.For<IFileTransformManager>();
 
         Assert.Equal(10, manager.GetConsolidatorDeleteErrorFiles());
         Assert.Equal("10", accessor.GetValueFromRegistryByKey("ConsolidatorDeleteErrorFiles"));
