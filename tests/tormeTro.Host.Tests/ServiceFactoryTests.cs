@@ -33,4 +33,15 @@ public class ServiceFactoryTests
         Assert.Equal(ComponentType.Client, typeof(FileLogInfoEngine).GetComponentType());
         Assert.Equal(ComponentType.Client, typeof(HostRegistryAccessor).GetComponentType());
     }
+
+    [Fact]
+    public void CommonExtensionsHandleNullAndEmptyInput()
+    {
+        Assert.Equal("Ação", "Ação".Encode().Decode());
+        Assert.Null(string.Empty.Encode());
+        Assert.True("PrintLogManager".SuffixExists(["Accessor", "Manager"]));
+        Assert.False("tormeTro.Host.Managers".PrefixExists([]));
+        Assert.Equal("abc", "abcdef".TruncateEnd(3));
+        Assert.Throws<InvalidOperationException>(() => Array.Empty<object>().ThrowIfNullOrEmpty("vazio"));
+    }
 }
