@@ -16,8 +16,9 @@ public class FilesReceiverTests
         var workFolder = Services.TempFolder();
         using var registry = new TempRegistry(workFolder);
         var (nsl, npl) = (FreePort(), FreePort());
-        new HostRegistryAccessor().InsertHostRegistryValue("NslPort", nsl.ToString());
-        new HostRegistryAccessor().InsertHostRegistryValue("NplPort", npl.ToString());
+        var accessor = new HostRegistryAccessor();
+        accessor.InsertHostRegistryValue("NslPort", nsl.ToString());
+        accessor.InsertHostRegistryValue("NplPort", npl.ToString());
         var program = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "tormeTro.Host.Tests"), "012_tormeTroHostFilesReceiver"), "tormeTro.Host.FilesReceiver.dll");
         var start = new ProcessStartInfo("dotnet", [program]) { Environment = { ["REGISTRY_ROOT"] = registry.Root, ["Logging__LogLevel__Default"] = "Warning" } };
         using var process = Process.Start(start)!;

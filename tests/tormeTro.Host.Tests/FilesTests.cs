@@ -27,8 +27,9 @@ public class FilesTests
     public async Task NplUploadsAreStoredWithinSizeAndFolder()
     {
         using var registry = new TempRegistry(Services.TempFolder());
-        var npl = Services.Factory().For<INplManager>();
-        var folder = Path.Combine(Services.Factory().For<IHostRegistryManager>().GetHostWorkFolder(), "TempNplPrintlogs");
+        var factory = Services.Factory();
+        var npl = factory.For<INplManager>();
+        var folder = Path.Combine(factory.For<IHostRegistryManager>().GetHostWorkFolder(), "TempNplPrintlogs");
 
         var stored = await npl.HandleAsync(new MemoryStream(new byte[2048]), "agente.NPL");
         var small = await npl.HandleAsync(new MemoryStream(new byte[1024]), "pequeno.NPL");
