@@ -1,7 +1,11 @@
+using System.Globalization;
 using System.IO.Compression;
 using System.Text;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
 using tormeTro.Host.Accessors.Contracts.DataContracts;
 using tormeTro.Host.Common.Enums;
+using tormeTro.Host.Engines.Consolidator.LogsManager.Decoders;
 using tormeTro.Host.Engines.Contracts.ServiceContracts.LogsManager;
 using tormeTro.Host.Managers.Contracts.DataContracts.LogsManager;
 using tormeTro.Host.Managers.Contracts.ServiceContracts;
@@ -32,18 +36,22 @@ public class PrintLogTests
     [Fact]
     public async Task SavedLogIsLoadedBackWithItsEnterpriseKey()
     {
-        var factory = Services.Factory();
+        // The host's own key replaces the placeholder, and naming and saving run under a Buddhist calendar.
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        var key = new LogPayloadCodecOptions { TripleDesKey = Enumerable.Range(31, 24).Select(i => (byte)i).ToArray() };
+        var factory = Services.Factory(services => services.AddSingleton(Options.Create(key)));
         var printLogs = factory.For<IPrintLogsManager>();
         var folder = Services.TempFolder();
         var info = new FileLogInfo { CompressionMethod = CompressionMethod.CmpGZipStream, CryptographyMethod = CryptographyMethod.CrtTripleDES };
-        var name = factory.For<IFileManager>().GenerateV9FileName("127.0.0.1", DateTime.Now, info.CompressionMethod, info.CryptographyMethod);
-        var document = new PrintLogDocument { EnterpriseKey = "EMPRESA-Ação" };
+        var document = new PrintLogDocument { EnterpriseKey = "EMPRESA-Ação", CreatedDate = new DateTime(2024, 3, 5, 14, 7, 9) };
+        var name = factory.For<IFileManager>().GenerateV9FileName("127.0.0.1", document.CreatedDate, info.CompressionMethod, info.CryptographyMethod);
         document.Printers.Add(new Printer { Id = 7, PrinterType = PrinterTypes.Network, QueueName = "Fila" });
 
         var path = await printLogs.SaveAsync(new PrintLogResult(new PrintLogEnvelope(name, folder, info, ""), document), folder, name, default);
         var loaded = await printLogs.LoadAsync(name, path, false, default);
 
-        Assert.Equal("EMPRESA-Ação", loaded.EnterpriseKey);
+        Assert.StartsWith("09-32-20240305140709000-", name);
+        Assert.Equal(("EMPRESA-Ação", document.CreatedDate), (loaded.EnterpriseKey, loaded.CreatedDate));
         Assert.Equal((7, "Fila", PrinterTypes.Network), (loaded.Printers.Single().Id, loaded.Printers[0].QueueName, loaded.Printers[0].PrinterType));
         Assert.Equal("EMPRESA-Ação", await printLogs.ReadEnterpriseKeyAsync(path, default));
         var missing = await Assert.ThrowsAsync<Exception>(() => printLogs.LoadAsync(name, Path.Combine(folder, "nada.npl"), false, default));

@@ -9,9 +9,12 @@ namespace tormeTro.Host.Tests;
 /// </summary>
 internal static class Services
 {
-    public static ServiceFactory Factory()
-        => new ServiceCollection().AddServiceComponents().BuildServiceProvider()
-            .CreateScope().ServiceProvider.GetRequiredService<ServiceFactory>();
+    public static ServiceFactory Factory(Action<IServiceCollection>? configure = null)
+    {
+        var services = new ServiceCollection().AddServiceComponents();
+        configure?.Invoke(services);
+        return services.BuildServiceProvider().CreateScope().ServiceProvider.GetRequiredService<ServiceFactory>();
+    }
 
     public static string TempFolder()
         => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tormeTro-tests", Guid.NewGuid().ToString("N"))).FullName;

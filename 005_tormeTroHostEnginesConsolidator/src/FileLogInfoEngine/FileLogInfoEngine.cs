@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using tormeTro.Host.Accessors.Contracts.DataContracts;
 using tormeTro.Host.Common.Enums;
@@ -28,7 +29,7 @@ public class FileLogInfoEngine : EngineBase, IFileLogInfoEngine
         var fileName =
             version + "-" +
             attributes + "-" +
-            dateTimeFile.ToString("yyyyMMddHHmmssfff") + "-" +
+            dateTimeFile.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture) + "-" +
             nameIp + "-" +
             hash +
             ".npl";
@@ -68,9 +69,9 @@ public class FileLogInfoEngine : EngineBase, IFileLogInfoEngine
         var rnd = new Random();
 
         var hash =
-            rnd.Next(0, 9).ToString() +
-            rnd.Next(0, 9).ToString() +
-            rnd.Next(0, 9).ToString();
+            rnd.Next(0, 10).ToString() +
+            rnd.Next(0, 10).ToString() +
+            rnd.Next(0, 10).ToString();
 
         return hash;
     }

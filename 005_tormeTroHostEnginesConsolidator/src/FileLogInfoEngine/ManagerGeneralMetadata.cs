@@ -152,7 +152,8 @@ public sealed class ManagerGeneralMetadata :IManagerGeneralMetadata
 
     private byte[] DecryptAesToBytes(byte[] source)
     {
-        var clean = RemoveInvalidBytes(source);
+        // AES output is whole 16-byte blocks, so only a length two past them carries a BOM.
+        var clean = source.Length % 16 == 0 ? source : RemoveInvalidBytes(source);
 
         using var aes = Aes.Create();
         aes.Mode = CipherMode.ECB;

@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using System.Text;
+using Microsoft.Extensions.Options;
 using tormeTro.Host.Engines.Contracts.ServiceContracts.LogsManager;
 
 namespace tormeTro.Host.Engines.Consolidator.LogsManager.Decoders;
@@ -7,6 +8,12 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Decoders;
 public sealed class PrintLogDecoder : IPrintLogDecoder
 {
     private static readonly Encoding Iso88591 = Encoding.GetEncoding(28591);
+    private readonly LogPayloadCodecOptions _opt;
+
+    public PrintLogDecoder(IOptions<LogPayloadCodecOptions> opt)
+    {
+        _opt = opt.Value;
+    }
 
     public async Task<string?> DecodeToXmlAsync(Stream stream, string originalFileName, CancellationToken ct)
     {
@@ -111,14 +118,12 @@ public sealed class PrintLogDecoder : IPrintLogDecoder
 
     private byte[] TryTripleDesDecrypt(byte[] cipher)
     {
-        var options = new LogPayloadCodecOptions();
-
         using var tdes = new TripleDESCryptoServiceProvider();
 
         using var input = new MemoryStream(cipher);
         using var cryptoStream = new CryptoStream(
             input,
-            tdes.CreateDecryptor(options.TripleDesKey, options.TripleDesIV),
+            tdes.CreateDecryptor(_opt.TripleDesKey, _opt.TripleDesIV),
             CryptoStreamMode.Read);
 
         using var output = new MemoryStream();

@@ -1,6 +1,7 @@
 using tormeTro.Host.Accessors.Contracts.DataContracts;
 using tormeTro.Host.Engines.Contracts.ServiceContracts.LogsManager;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -82,7 +83,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Serializers
 
         private static string FormatLegacyDate(DateTime dt)
         {
-            return dt.ToString("yyyy-MM-dd HH:mm:ss");
+            return dt.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
     }
 }

@@ -43,8 +43,8 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Validation
             // Split seguro (6 octetos)
             var parts = filtered.Split('-');
             // Colons are filtered out above, so "AA:BB:CC:DD:EE:FF" collapses to one part and is
-            // rejected here.
-            if (parts.Length != 6) return string.Empty;
+            // rejected here, as is any part longer than one octet.
+            if (parts.Length != 6 || parts.Any(p => p.Length > 2)) return string.Empty;
 
             // Converte pra bytes
             int[] bytes;
