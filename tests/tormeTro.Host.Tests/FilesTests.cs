@@ -10,15 +10,18 @@ public class FilesTests
     [Fact]
     public async Task UploadsBecomeLogFilesAndCorruptedOnesGoToErrors()
     {
-        var (temp, logs) = (Services.TempFolder(), Services.TempFolder());
+        var (temp, logs, bigFiles) = (Services.TempFolder(), Services.TempFolder(), Services.TempFolder());
         Directory.CreateDirectory(Path.Combine(logs, "Errors"));
         var payload = Enumerable.Range(0, 600).Select(i => (byte)i).ToArray();
+        var bigPayload = new byte[1100 * 1024];
         File.WriteAllText(Path.Combine(temp, "upload.NPL"), $"[\"{LogName}\",\"{Convert.ToBase64String(payload)}\"]");
+        File.WriteAllText(Path.Combine(temp, "big.NPL"), $"[\"big-{LogName}\",\"{Convert.ToBase64String(bigPayload)}\"]");
         File.WriteAllText(Path.Combine(temp, "broken.NPL"), $"[\"broken-{LogName}\",\"{Convert.ToBase64String(payload)}\"");
 
-        await Services.Factory().For<IFileTransformManager>().TransformFileAsync(temp, temp, logs, 10, false, logs, 10);
+        await Services.Factory().For<IFileTransformManager>().TransformFileAsync(temp, temp, logs, 1, false, bigFiles, 10);
 
         Assert.Equal(payload, File.ReadAllBytes(Path.Combine(logs, LogName)));
+        Assert.Equal(bigPayload, File.ReadAllBytes(Path.Combine(bigFiles, $"big-{LogName}")));
         Assert.Equal($"[\"broken-{LogName}\",\"Arquivo corrompido\"]", File.ReadAllText(Path.Combine(logs, "Errors", $"broken-{LogName}")));
         Assert.Empty(Directory.GetFiles(temp));
     }

@@ -24,11 +24,8 @@ namespace tormeTro.Host.FilesManager.LogTransformManager
 
         public async Task TransformFileAsync(string hostWorkFolder, string tempPath, string logsPath, int maxSizeBigFile, bool deleteErrorFiles, string bigFilesDir, int maxFilesToTransfer)
         {
-            int maxFileSize = maxSizeBigFile * 1024 * 1024;
-            
             var nplFiles = new DirectoryInfo(tempPath)
                 .EnumerateFiles()
-                .Where(file => file.Length <= maxFileSize)
                 .OrderByDescending(file => file.LastWriteTime)
                 .Take(maxFilesToTransfer)
                 .ToList();
@@ -59,7 +56,7 @@ namespace tormeTro.Host.FilesManager.LogTransformManager
                                 folderNplDestiny = bigFilesDir;
                             }
                             
-                            var outputFile = Path.Combine(folderNplDestiny, fileName);
+                            var outputFile = Path.Combine(folderNplDestiny, Path.GetFileName(fileName));
                             
                             await _filesConverter.ConverterBase64ToBinary(file.FullName, tuple, outputFile);
 
