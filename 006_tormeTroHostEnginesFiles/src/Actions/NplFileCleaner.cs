@@ -2,6 +2,7 @@ using tormeTro.Host.Engines.Contracts.ServiceContracts.FilesReceived;
 using System;
 using System.IO;
 using System.Text;
+using System.Text.Json;
 using System.Threading.Tasks;
 
 namespace tormeTro.Host.Engines.Files.Actions
@@ -81,15 +82,17 @@ namespace tormeTro.Host.Engines.Files.Actions
         }
 
         /// <summary>
-        /// Writes a small JSON array with the name and reason into a file named fileName in the
-        /// source folder, then moves that file to errorsFolder. File.Move without overwrite throws
+        /// Writes a small JSON array with the name and reason into a file named by fileName's last
+        /// segment in the source folder, then moves that file to errorsFolder. File.Move without overwrite throws
         /// if the destination already exists. Any failure is rethrown with only the inner message.
         /// </summary>
         public void MoveCorruptedFileToError(string filePath, string fileName, string fileContentError, string errorsFolder)
         {
             try
             {
-                var errorJson = $"[\"{fileName}\",\"{fileContentError}\"]";
+                var errorJson = JsonSerializer.Serialize(new[] { fileName, fileContentError });
+                // The name comes from the file's content, so only its last segment is used as a path.
+                fileName = Path.GetFileName(fileName);
                 var tempFilePath = Path.Combine(Path.GetDirectoryName(filePath)!, fileName);
 
                 File.WriteAllText(tempFilePath, errorJson, Encoding.UTF8);
