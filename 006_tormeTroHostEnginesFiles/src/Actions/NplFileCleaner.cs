@@ -83,8 +83,8 @@ namespace tormeTro.Host.Engines.Files.Actions
 
         /// <summary>
         /// Writes a small JSON array with the name and reason into a file named by fileName's last
-        /// segment in the source folder, then moves that file to errorsFolder. File.Move without overwrite throws
-        /// if the destination already exists. Any failure is rethrown with only the inner message.
+        /// segment in the source folder, then moves that file to errorsFolder. File.Move without
+        /// overwrite throws if the destination already exists. Any failure is rethrown with only the inner message.
         /// </summary>
         public void MoveCorruptedFileToError(string filePath, string fileName, string fileContentError, string errorsFolder)
         {
