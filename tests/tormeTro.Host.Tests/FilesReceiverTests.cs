@@ -19,7 +19,7 @@ public class FilesReceiverTests
         var accessor = new HostRegistryAccessor();
         accessor.InsertHostRegistryValue("NslPort", nsl.ToString());
         accessor.InsertHostRegistryValue("NplPort", npl.ToString());
-        var program = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "tormeTro.Host.Tests"), "012_tormeTroHostFilesReceiver"), "tormeTro.Host.FilesReceiver.dll");
+        var program = Path.Combine(AppContext.BaseDirectory.Replace(Path.Combine("tests", "tormeTro.Host.Tests"), "tormeTro.Host.FilesReceiver"), "tormeTro.Host.FilesReceiver.dll");
         var start = new ProcessStartInfo("dotnet", [program]) { Environment = { ["REGISTRY_ROOT"] = registry.Root, ["Logging__LogLevel__Default"] = "Warning" } };
         using var process = Process.Start(start)!;
         try
