@@ -14,10 +14,10 @@ namespace tormeTro.Host.FilesReceiver.Extensions
             var ports = LogTransformHelper.GetEndpoints();
 
             app.UseWhen(ctx => ctx.Connection.LocalPort == ports.Result.Nsl,
-            ns1 =>
+            nsl =>
             {
-                ns1.UseRouting();
-                ns1.UseEndpoints(endpoints =>
+                nsl.UseRouting();
+                nsl.UseEndpoints(endpoints =>
                     {
                         endpoints.MapPost("/JalvaTec/tormeTro/Host/Cache/LogFile/StatusLog", async (HttpRequest request) =>
                         {

@@ -43,9 +43,9 @@ namespace tormeTro.Host.FilesManager.LogTransformManager
 
                     if (fileName is not null && file.Length > 280)
                     {
-                        var tuple = await _nplFileCleaner.GetCleanRegionAsync(file.FullName, fileName, errorsDir, deleteErrorFiles);
+                        var region = await _nplFileCleaner.GetCleanRegionAsync(file.FullName, fileName, errorsDir, deleteErrorFiles);
 
-                        if (!tuple.Item3)
+                        if (!region.isCorruptedFile)
                         {
                             
                             long base64Length = (long)file.Length * 3 / 4;
@@ -58,7 +58,7 @@ namespace tormeTro.Host.FilesManager.LogTransformManager
                             
                             var outputFile = Path.Combine(folderNplDestiny, Path.GetFileName(fileName));
                             
-                            await _filesConverter.ConverterBase64ToBinary(file.FullName, tuple, outputFile);
+                            await _filesConverter.ConverterBase64ToBinary(file.FullName, region, outputFile);
 
                             if (File.Exists(outputFile))
                                 File.Delete(file.FullName);

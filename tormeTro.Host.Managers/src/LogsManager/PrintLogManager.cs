@@ -123,7 +123,7 @@ namespace tormeTro.Host.Managers.LogsManager
             // output keeps the source file's encoding settings.
             var generalManager = base.Factory.For<IManagerGeneralMetadata>();
 
-            var nplFilename = generalManager.SetDataFile(
+            var encodedLog = generalManager.SetDataFile(
                 xml,
                 result.Envelope.FileLogInfo.CompressionMethod,
                 result.Envelope.FileLogInfo.CryptographyMethod
@@ -131,7 +131,7 @@ namespace tormeTro.Host.Managers.LogsManager
 
             var fullPath = Path.Combine(folder, fileName);
 
-            await base.Factory.For<IHostFileAccessor>().WriteAllTextAsync(fullPath, nplFilename, Iso88591 , ct);
+            await base.Factory.For<IHostFileAccessor>().WriteAllTextAsync(fullPath, encodedLog, Iso88591 , ct);
             return fullPath;
         }
 

@@ -23,7 +23,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
         /// its text. Adding a container name here without adding a handler that consumes its
         /// subtree changes how its first child is read.
         /// </summary>
-        private static readonly HashSet<string> _xmlOptions = new HashSet<string>(StringComparer.Ordinal)
+        private static readonly HashSet<string> _containerElements = new HashSet<string>(StringComparer.Ordinal)
         {
             "ComputerMetaData",
             "ComputerMetadata",
@@ -91,7 +91,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 // Leitura segura do "conteúdo" do elemento.
                 // - Não usar ReadStartElement/ReadEndElement aqui (pode lançar exceptions).
                 // - Para evitar consumir Text de elementos que não possuem valor direto, avançamos apenas no Read() de abertura.
-                if (!_xmlOptions.Contains(name))
+                if (!_containerElements.Contains(name))
                 {
                     // For a leaf element this moves onto its text. If the element holds child
                     // elements instead, or is an end tag, it has no direct value and the loop
@@ -103,8 +103,8 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
 
                 var value = xr.Value;
 
-                // Container names from _xmlOptions arrive here with the reader still on their
-                // start tag. Leaf names arrive with the reader on their text node.
+                // Container names from _containerElements arrive here with the reader still on
+                // their start tag. Leaf names arrive with the reader on their text node.
                 switch (name)
                 {
                     case "Version":
@@ -222,7 +222,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 if (xr.NodeType == XmlNodeType.Element)
                 {
                     var name = xr.Name;
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -259,8 +259,8 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                         case "DomainType":
                             // A non-numeric DomainType keeps the previous value. The continue only
                             // jumps to the next reader node.
-                            if (!int.TryParse(value?.Trim(), out var downloadType)) { continue; }
-                            user.DomainType = (DomainTypes)downloadType;
+                            if (!int.TryParse(value?.Trim(), out var domainType)) { continue; }
+                            user.DomainType = (DomainTypes)domainType;
                             break;
                         case "DataEx":
                             ReadDataEx(xr, user.DataEx);
@@ -308,7 +308,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 if (xr.NodeType == XmlNodeType.Element)
                 {
                     var name = xr.Name;
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -395,7 +395,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 if (xr.NodeType == XmlNodeType.Element)
                 {
                     var name = xr.Name;
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -435,13 +435,13 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                             break;
 
                         case "DomainType":
-                            if (!int.TryParse(value?.Trim(), out var downloadType)) { continue; }
-                            user.DomainType = (DomainTypes)downloadType;
+                            if (!int.TryParse(value?.Trim(), out var domainType)) { continue; }
+                            user.DomainType = (DomainTypes)domainType;
                             break;
 
                         case "CostAccountID":
-                            if (!int.TryParse(value?.Trim(), out var downloadCost)) { continue; }
-                            user.CostAccountID = downloadCost;
+                            if (!int.TryParse(value?.Trim(), out var costAccountId)) { continue; }
+                            user.CostAccountID = costAccountId;
                             break;
 
                         case "DataEx":
@@ -476,7 +476,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 if (xr.NodeType == XmlNodeType.Element)
                 {
                     var name = xr.Name;
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -518,7 +518,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 if (xr.NodeType == XmlNodeType.Element)
                 {
                     var name = xr.Name;
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -567,7 +567,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 if (xr.NodeType == XmlNodeType.Element)
                 {
                     var name = xr.Name;
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -645,7 +645,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                 if (xr.NodeType == XmlNodeType.Element)
                 {
                     var name = xr.Name;
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -861,7 +861,7 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
                     }
 
 
-                    if (!_xmlOptions.Contains(name))
+                    if (!_containerElements.Contains(name))
                     {
                         xr.Read();
                         if (xr.NodeType != XmlNodeType.Text) continue;
@@ -916,20 +916,20 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
 
                 if (xr.NodeType == XmlNodeType.Element && xr.Name == "NetworkAddress")
                 {
-                    var netAdress = new NetworkAddress();
-                    ReadNetworkAddressBody(xr, netAdress);
+                    var networkAddress = new NetworkAddress();
+                    ReadNetworkAddressBody(xr, networkAddress);
 
                     // Duplicates are dropped only when IP, mask and MAC all match exactly as
                     // written, with case and format both significant.
-                    if (!log.Computer.NetworksAddresses.Any(x => x.Ip == netAdress.Ip && x.Mask == netAdress.Mask && x.MacAddress == netAdress.MacAddress))
-                        log.Computer.NetworksAddresses.Add(netAdress);
+                    if (!log.Computer.NetworksAddresses.Any(x => x.Ip == networkAddress.Ip && x.Mask == networkAddress.Mask && x.MacAddress == networkAddress.MacAddress))
+                        log.Computer.NetworksAddresses.Add(networkAddress);
                 }
             }
         }
 
         /// <summary>
-        /// Every child is advanced to its text without checking _xmlOptions, because NetworkAddress
-        /// is expected to hold only leaf values.
+        /// Every child is advanced to its text without checking _containerElements, because
+        /// NetworkAddress is expected to hold only leaf values.
         /// </summary>
         private static void ReadNetworkAddressBody(XmlReader xr, NetworkAddress na)
         {
