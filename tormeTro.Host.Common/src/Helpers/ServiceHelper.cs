@@ -26,12 +26,8 @@ internal static class ServiceHelper
         // IServiceComponent, so a class with two contracts is registered twice.
         var componentTypes = FindAllServiceComponents(LoadAssemblies(), Constants.ComponentTypeNames)
             .SelectMany(
-                type =>
-                {
-                    var interfaces = type.GetInterfaces()
-                        .Where(i => i != typeof(IServiceComponent));
-                    return interfaces;
-                },
+                type => type.GetInterfaces()
+                    .Where(i => i != typeof(IServiceComponent)),
                 (componentImplementation, componentInterface)
                     => new
                     {
@@ -56,12 +52,8 @@ internal static class ServiceHelper
         // Any non-interface type assignable to the service type is included, abstract classes too.
         var serviceTypes = FindAllNonMethodServices(LoadAssemblies(), serviceType)
             .SelectMany(
-                type =>
-                {
-                    var interfaces = type.GetInterfaces()
-                        .Where(i => i != typeof(IServiceComponent));
-                    return interfaces;
-                },
+                type => type.GetInterfaces()
+                    .Where(i => i != typeof(IServiceComponent)),
                 (serviceImplementation, serviceInterface)
                     => new
                     {

@@ -48,7 +48,7 @@ namespace tormeTro.Host.FilesManager.LogTransformManager
                         if (!region.isCorruptedFile)
                         {
                             
-                            long base64Length = (long)file.Length * 3 / 4;
+                            long base64Length = file.Length * 3 / 4;
                             long limit = (long)maxSizeBigFile * 1024L * 1024L;
 
                             if (base64Length > limit)
@@ -71,7 +71,7 @@ namespace tormeTro.Host.FilesManager.LogTransformManager
                     else
                     {
                         if (!deleteErrorFiles)
-                            _nplFileCleaner.MoveCorruptedFileToError(file.FullName, file.Name, $"Arquivo vazio ou invalido.", errorsDir);
+                            _nplFileCleaner.MoveCorruptedFileToError(file.FullName, file.Name, "Arquivo vazio ou invalido.", errorsDir);
                         File.Delete(file.FullName);
                     }
                 }

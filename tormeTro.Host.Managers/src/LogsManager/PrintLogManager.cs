@@ -48,10 +48,10 @@ namespace tormeTro.Host.Managers.LogsManager
             try
             {
                 // Valida existência do arquivo
-                if (!System.IO.File.Exists(filePath))
+                if (!File.Exists(filePath))
                     throw new FileNotFoundException("Caminho do arquivo inválido ou inexistente: " + filePath);
 
-                var fileInfo = new System.IO.FileInfo(filePath);
+                var fileInfo = new FileInfo(filePath);
                 var filename = fileInfo.Name;
                 var directory = fileInfo.Directory?.FullName;   
 

@@ -30,7 +30,6 @@ namespace tormeTro.Host.Engines.Consolidator.LogsManager.Parsers
             "NetworkAddresses",
             "Printers",
             "DataEx",
-            "Printers",
             "PrintJobs",
             "Users",
             "SuppliesUsed",
